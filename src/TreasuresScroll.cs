@@ -21,12 +21,12 @@ public class TreasuresScroll : MonoBehaviour
     /// <summary>
     /// Swipe stays disabled until the slide-in finishes, then Completed re-enables it.
     /// </summary>
-    void ShowTreasures()
+    public void ShowTreasures()
     {
         iTween.MoveTo(SwipeScript.gameObject, new Hashtable { {"y",yShow}, {"time",0.3f}, {"easetype","easeOutQuad"}, {"oncompletetarget",this.gameObject}, {"oncomplete","Completed"} });
     }
     
-    void HideTreasures()
+    public void HideTreasures()
     {
         // Disabling first stops Swipe's clamp from fighting the tween down to -7.
         SwipeScript.isActive = false;
