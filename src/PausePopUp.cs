@@ -72,7 +72,7 @@ public class PausePopUp : MonoBehaviour {
 		
 		UpdateObjs();
 
-		ff = PlayerPrefs.GetFloat("Record"+PlayerPrefs.GetInt("LoadStage")+PlayerPrefs.GetInt("currentSlot"));
+		ff = PlayerPrefs.GetFloat("Record"+PlayerPrefs.GetInt("LoadStage"+PlayerPrefs.GetInt("currentSlot"))+PlayerPrefs.GetInt("currentSlot"));
 		if(ff != 0)
 			yourBest.text = "YOUR BEST: "+PrintRecord(ff);
 		else
@@ -92,7 +92,7 @@ public class PausePopUp : MonoBehaviour {
 	}
 	
 	public virtual void UpdateRecord(){
-		float ff = PlayerPrefs.GetFloat("Record"+PlayerPrefs.GetInt("LoadStage")+PlayerPrefs.GetInt("currentSlot"));
+		float ff = PlayerPrefs.GetFloat("Record"+PlayerPrefs.GetInt("LoadStage"+PlayerPrefs.GetInt("currentSlot"))+PlayerPrefs.GetInt("currentSlot"));
 		if(ff != 0)
 			yourBest.text = "YOUR BEST: "+PrintRecord(ff);
 		else
@@ -127,7 +127,7 @@ public class PausePopUp : MonoBehaviour {
 		if(!float.TryParse(w.text, out best))
 			best = 0;
 		
-		float your = PlayerPrefs.GetFloat("Record"+PlayerPrefs.GetInt("LoadStage")+PlayerPrefs.GetInt("currentSlot"));
+		float your = PlayerPrefs.GetFloat("Record"+PlayerPrefs.GetInt("LoadStage"+PlayerPrefs.GetInt("currentSlot"))+PlayerPrefs.GetInt("currentSlot"));
 		// A nonzero local best lower than the server's value is shown as the record instead.
 		if(your != 0)
 			if(your < best)

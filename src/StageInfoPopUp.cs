@@ -62,7 +62,7 @@ public class StageInfoPopUp : MonoBehaviour {
 		
 		
 		//-- record text
-		float f = PlayerPrefs.GetFloat("Record"+PlayerPrefs.GetInt("LoadStage")+PlayerPrefs.GetInt("currentSlot"));
+		float f = PlayerPrefs.GetFloat("Record"+PlayerPrefs.GetInt("LoadStage"+PlayerPrefs.GetInt("currentSlot"))+PlayerPrefs.GetInt("currentSlot"));
 		if(f != 0)
 			yourBest.text = "YOUR BEST: "+PrintRecord(f);
 		else
@@ -89,7 +89,7 @@ public class StageInfoPopUp : MonoBehaviour {
 	}
 	
 	public virtual void UpdateRecord(){
-		float f = PlayerPrefs.GetFloat("Record"+PlayerPrefs.GetInt("LoadStage")+PlayerPrefs.GetInt("currentSlot"));
+		float f = PlayerPrefs.GetFloat("Record"+PlayerPrefs.GetInt("LoadStage"+PlayerPrefs.GetInt("currentSlot"))+PlayerPrefs.GetInt("currentSlot"));
 		if(f != 0)
 			yourBest.text = "YOUR BEST: "+PrintRecord(f);
 		else
@@ -124,7 +124,7 @@ public class StageInfoPopUp : MonoBehaviour {
 		if(!float.TryParse(w.text, out best))
 			best = 0;
 		
-		float your = PlayerPrefs.GetFloat("Record"+PlayerPrefs.GetInt("LoadStage")+PlayerPrefs.GetInt("currentSlot"));
+		float your = PlayerPrefs.GetFloat("Record"+PlayerPrefs.GetInt("LoadStage"+PlayerPrefs.GetInt("currentSlot"))+PlayerPrefs.GetInt("currentSlot"));
 		if(your != 0)
 			if(your < best)
 				best = your;
