@@ -1,11 +1,12 @@
 using UnityEngine;
 
 /// <summary>
-/// Does not call DontDestroyOnLoad; the object is destroyed on scene load.
+/// Keeps its object, with its children, across scene loads.
 /// </summary>
 public class DontDestroyOnLoad : MonoBehaviour
 {
 	void Start () {
+		DontDestroyOnLoad(gameObject);
 	}
 	
 	void Update () 

@@ -34,5 +34,7 @@ public class Heart : MonoBehaviour
 	
 	public virtual void Shine (bool @bool)
 	{
+		foreach(GameObject shine in shines)
+			shine.SetActive(@bool);
 	}
 }
