@@ -142,7 +142,10 @@ public static class Scenes
 		mapScript.batScript.sprite = mapScript.bat.GetComponent<SpriteRenderer>();
 		mapScript.batScript.textures = Sprites("bat0", "bat1");
 		Button<MenuBtn>("toMenu", -5, 2.5f, null);
-		Button<MenuBtn>("quickPlay", 5, 2.5f, null).loadLevel = 3;
+		var quickPlay = Button<MenuBtn>("quickPlay", 5, 2.5f, null);
+		quickPlay.loadLevel = 3;
+		quickPlay.stars = Art("quickPlayStars", 0, -0.4f, quickPlay.gameObject).GetComponent<SpriteRenderer>();
+		quickPlay.starsSprites = Sprites("stars0", "stars1", "stars2", "stars3");
 
 		var info = Make("stageinfo", tag: "stageinfo");
 		info.transform.localScale = Vector3.zero;

@@ -25,6 +25,16 @@ public abstract class Game
 	protected static void Click(string name) => Host.Click(Go(name));
 	protected static bool Enter(string a, string b) => Host.Contact(Go(a), Go(b), "OnTriggerEnter2D");
 
+	/// <summary>Posts to the records server stand-in as the scripts do.</summary>
+	protected static string Ask(string page, int level, string record = null)
+	{
+		var form = new WWWForm();
+		form.AddField("levelId", level);
+		if (record != null)
+			form.AddField("record", record);
+		return new WWW("http://records.example/panel/" + page, form).text;
+	}
+
 	/// <summary>Loads a level for a slot and runs its Start.</summary>
 	protected static void Load(int level, int slot = 1)
 	{

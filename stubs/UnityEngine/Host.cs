@@ -282,7 +282,7 @@ namespace UnityEngine
 			Release(o);
 		}
 
-		/// <summary>Press on the object at one viewport point, move to another in the given time, release.</summary>
+		/// <summary>Press on the object at one viewport point, move to another in the given time, release there.</summary>
 		public static void Drag(GameObject o, Vector2 from, Vector2 to, float seconds)
 		{
 			Input.mousePosition = new Vector3(from.x * Screen.width, from.y * Screen.height);
@@ -292,8 +292,7 @@ namespace UnityEngine
 			{
 				var p = Vector3.Lerp(from, to, i / (float)frames);
 				Input.mousePosition = new Vector3(p.x * Screen.width, p.y * Screen.height);
-				if (i < frames)
-					Frame();
+				Frame();
 			}
 			Release(o);
 		}
