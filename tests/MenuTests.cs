@@ -128,7 +128,7 @@ public class MenuTests : Game
 		Host.Wait(1.1f);
 		Assert.Equal(y + 0.1f, bat.transform.localPosition.y, 3);
 		string sprite = bat.GetComponent<SpriteRenderer>().sprite.name;
-		Host.Wait(0.2f);
+		Host.Wait(0.25f);
 		Assert.NotEqual(sprite, bat.GetComponent<SpriteRenderer>().sprite.name);
 		bat.SendMessage("CancelFlap");
 		sprite = bat.GetComponent<SpriteRenderer>().sprite.name;

@@ -1,0 +1,198 @@
+using UnityEngine;
+using Xunit;
+
+public class StageTests : Game
+{
+	static bat Bat => Get<bat>("bat");
+	static Rigidbody2D Body => Get<Rigidbody2D>("bat");
+	static string Sprite(string name) => Get<SpriteRenderer>(name).sprite.name;
+	static Vector3 At(string name) => Go(name).transform.position;
+
+	static void Stage(int state, int level = 3)
+	{
+		PlayerPrefs.SetInt("nPlayers", 2);
+		PlayerPrefs.SetInt("StageState_Slot1level" + level, state);
+		Load(level);
+	}
+
+	static void Finish()
+	{
+		Go("finish").SetActive(true);
+		Enter("bat", "finish");
+	}
+
+	static void Hit(string other, float vx = 0, float vy = 0) => Host.Contact(Go("bat"), Go(other), "OnCollisionEnter2D", new Vector2(vx, vy));
+
+	[Fact]
+	public void J25_StageStartRecordsTheTryAndHovers()
+	{
+		PlayerPrefs.SetInt("TryOrder_player2", 4);
+		PlayerPrefs.SetInt("InfoOpenned", 1);
+		Stage(0);
+		Assert.Equal(1, PlayerPrefs.GetInt("nTimes_player2stage3"));
+		Assert.Equal(5, PlayerPrefs.GetInt("TryOrder_player2"));
+		Assert.Equal(5, PlayerPrefs.GetInt("TryOrder_player2stage3try1"));
+		Assert.NotEqual("", PlayerPrefs.GetString("TryDateTime_player2stage3try1"));
+		Assert.Equal(3, PlayerPrefs.GetInt("PlayerMaxStage_player2"));
+		Assert.Equal(0, PlayerPrefs.GetInt("Objective_player2stage3try1", -1));
+		Assert.Equal(0, PlayerPrefs.GetInt("InfoOpenned"));
+		Assert.Equal(0f, Body.gravityScale);
+		Assert.False(Go("finish").activeSelf || Go("orb").activeSelf || Go("clock").activeSelf);
+		Assert.Equal("00/03", Text("dropsTxt"));
+		Host.Wait(1);
+		Assert.Equal(-0.1f, At("bat").y, 3);
+		var seen = new System.Collections.Generic.HashSet<string>();
+		for (int i = 0; i < 30; i++, Host.Frame())
+			seen.Add(Sprite("bat"));
+		Assert.Equal(2, seen.Count);
+	}
+
+	[Fact]
+	public void J26_FlapsLaunchTheBatAndCountTaps()
+	{
+		Stage(0);
+		Host.Key(KeyCode.RightArrow);
+		Assert.Equal(1, Body.gravityScale);
+		Assert.Equal(1.5f, Body.velocity.x);
+		Assert.True(Heard("sound flap"));
+		Assert.Equal("bat1", Sprite("bat"));
+		Assert.False(Go("thumb1").activeSelf);
+		Assert.True(Go("thumb0").activeSelf);
+		Host.Wait(0.1f);
+		Assert.Equal("bat0", Sprite("bat"));
+		Host.Touch(0.2f, 0.5f);
+		Assert.Equal(-1.5f, Body.velocity.x);
+		Assert.False(Go("thumb0").activeSelf);
+		Host.Button("JumpRight");
+		Host.Key(KeyCode.D);
+		Assert.Equal(3, PlayerPrefs.GetInt("nTapsDir_player2stage3try1"));
+		Assert.Equal(1, PlayerPrefs.GetInt("nTapsEsq_player2stage3try1"));
+		PlayerPrefs.SetInt("InfoOpenned", 1);
+		Host.Key(KeyCode.A);
+		Bat.canControl = false;
+		PlayerPrefs.SetInt("InfoOpenned", 0);
+		Host.Key(KeyCode.A);
+		Assert.Equal(1, PlayerPrefs.GetInt("nTapsEsq_player2stage3try1"));
+	}
+
+	[Fact]
+	public void J27_DropsCountUpAndTheLastShowsTheFinish()
+	{
+		Stage(0);
+		Assert.Equal(5.53601f, Go("totalDrops").transform.localPosition.x);
+		Enter("bat", "drop0");
+		Assert.Equal("01/03", Text("dropsTxt"));
+		Assert.False(Shown("drop0"));
+		Assert.False(Enter("bat", "drop0"));
+		Assert.NotNull(Go("dropPieces"));
+		Assert.Contains(Host.log, l => l.StartsWith("sound drop"));
+		Enter("bat", "drop1");
+		Assert.False(Go("finish").activeSelf);
+		Assert.False(Heard("sound sword"));
+		Enter("bat", "drop2");
+		Assert.Equal("03/03", Text("dropsTxt"));
+		Assert.True(Go("finish").activeSelf);
+		Assert.True(Heard("sound sword"));
+	}
+
+	[Fact]
+	public void J28_FinishSavesTheStarAndProgressThenShowsTheEndScreen()
+	{
+		Stage(0);
+		Host.Wait(0.5f);
+		Finish();
+		Assert.Equal(1, PlayerPrefs.GetInt("StageState_Slot1level3"));
+		Assert.Equal(1, PlayerPrefs.GetInt("Star131"));
+		Assert.Equal(1, PlayerPrefs.GetInt("CompletedStage31"));
+		Assert.Equal(3, PlayerPrefs.GetInt("HigherStage1"));
+		Assert.Equal(0f, PlayerPrefs.GetFloat("CurrentTime1", -1));
+		Assert.Equal(0f, PlayerPrefs.GetFloat("Record31"));
+		Assert.True(PlayerPrefs.GetFloat("TryDuration_player2stage3try1") > 0);
+		Assert.True(Body.isKinematic && Bat.gameOver);
+		Assert.True(Heard("sound win"));
+		Assert.False(Go("thumb0").activeSelf || Go("thumb1").activeSelf);
+		Assert.False(Go("endScreen").activeSelf);
+		Host.Wait(1);
+		Assert.Equal(4f, At("bat").x);
+		Assert.True(Go("endScreen").activeSelf);
+	}
+
+	[Fact]
+	public void EachFinishRaisesTheStateAndGivesItsStar()
+	{
+		Stage(1);
+		Finish();
+		Assert.Equal(2, PlayerPrefs.GetInt("StageState_Slot1level3"));
+		Assert.Equal(1, PlayerPrefs.GetInt("Star231"));
+		Assert.Equal(0, PlayerPrefs.GetInt("Star131"));
+		Stage(2);
+		Finish();
+		Assert.Equal(2, PlayerPrefs.GetInt("StageState_Slot1level3"));
+		Assert.Equal(1, PlayerPrefs.GetInt("Star331"));
+		Assert.Equal("0.000", PlayerPrefs.GetString("ClockTime_player2stage3try2"));
+		PlayerPrefs.SetInt("HigherStage1", 4);
+		Stage(2);
+		Finish();
+		Assert.Equal(4, PlayerPrefs.GetInt("HigherStage1"));
+	}
+
+	[Fact]
+	public void J29_EndScreenAnimatesNewStarsOnce()
+	{
+		Stage(0);
+		Assert.Equal(-4.49f, Go("thumb0").transform.localPosition.x);
+		Assert.Equal(-4.9f, Go("quit").transform.localPosition.x);
+		PlayerPrefs.SetInt("Star131", 1);
+		PlayerPrefs.SetInt("Star231", 1);
+		PlayerPrefs.SetInt("Star1_animated31", 1);
+		Go("gameover").SendMessage("ShowEndScreen");
+		Host.Frame();
+		Assert.False(Go("quit").activeSelf);
+		Assert.Equal(1f, Go("star1").transform.localScale.x);
+		Assert.Equal(15f, Go("star2").transform.localScale.x);
+		Assert.True(Go("orbReplay").activeSelf && Go("clockReplay").activeSelf);
+		Assert.False(Go("star3").activeSelf);
+		Host.Wait(0.45f);
+		Assert.True(Heard("sound star2"));
+		Assert.False(Heard("sound star1"));
+		Host.Wait(0.6f);
+		Assert.Equal(1f, Go("star2").transform.localScale.x);
+		Assert.Equal(1, PlayerPrefs.GetInt("Star2_animated31"));
+		Assert.False(Shown("yourTime"));
+		PlayerPrefs.SetInt("Star331", 1);
+		PlayerPrefs.SetFloat("CurrentTime1", 7.25f);
+		Go("gameover").SendMessage("ShowEndScreen");
+		Host.Wait(0.1f);
+		Assert.Equal(7f, Go("star3").transform.localScale.x, 0);
+		Assert.Equal(0f, Go("record").transform.localPosition.x);
+		Assert.True(Shown("record") && Shown("yourBest"));
+		Assert.Equal("YOUR TIME: 07:250", Text("yourTime"));
+		Host.Button("O");
+		Assert.Equal(2, Application.loadedLevel);
+	}
+
+	[Fact]
+	public void J30_EndScreenShowsTheRecordsAndABetterTime()
+	{
+		Stage(2);
+		Assert.Equal("YOUR BEST: -", Text("yourBest"));
+		Assert.Equal("RECORD: -", Text("record"));
+		Assert.False(Shown("loading"));
+		Ask("bat_insertRecord.php", 3, "30");
+		PlayerPrefs.SetFloat("Record31", 20.5f);
+		Stage(2);
+		Assert.Equal("YOUR BEST: 20:500", Text("yourBest"));
+		Assert.Equal("RECORD: 20:500", Text("record"));
+		Enter("bat", "clock");
+		Assert.True(Shown("record"));
+		Assert.False(Shown("loading"));
+		Host.Wait(2);
+		for (int i = 0; i < 3; i++)
+			Enter("bat", "drop" + i);
+		Enter("bat", "finish");
+		Assert.StartsWith("YOUR BEST: 02:", Text("yourBest"));
+		Assert.Equal(Text("record").Replace("RECORD", "YOUR BEST"), Text("yourBest"));
+		Host.Frame();
+		Assert.StartsWith("2.", Ask("getRecord.php", 3));
+	}
+}
