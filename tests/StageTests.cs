@@ -195,4 +195,169 @@ public class StageTests : Game
 		Host.Frame();
 		Assert.StartsWith("2.", Ask("getRecord.php", 3));
 	}
+
+	[Fact]
+	public void J31_OrbRunFocusesTheOrbThenTheBat()
+	{
+		Stage(1);
+		var cam = Get<Camera>("camera");
+		Assert.False(Go("drop0").activeSelf);
+		Assert.Equal(0.57f, cam.orthographicSize);
+		Assert.Equal(3f, cam.transform.position.x);
+		Host.Key(KeyCode.D);
+		Assert.False(Heard("sound flap"));
+		Host.Wait(0.3f);
+		Assert.True(Heard("sound popOrb"));
+		Host.Wait(1.1f);
+		Assert.Equal(5f, Go("orb").transform.localScale.x);
+		Host.Wait(1.2f);
+		Assert.Equal(3.3f, cam.orthographicSize);
+		Assert.Equal(0f, cam.transform.position.x);
+		Assert.True(Bat.canControl && Get<SmoothFollow2D>("camera").canFollow);
+		Enter("bat", "orb");
+		Assert.True(Go("finish").activeSelf);
+		Assert.Same(Go("bat").transform, Go("orb").transform.parent);
+		Assert.Equal(0.06f, Go("orb").transform.localPosition.y);
+	}
+
+	[Fact]
+	public void J32_AHitBreaksTheCarriedOrb()
+	{
+		Stage(1);
+		Host.Wait(0.5f);
+		Enter("bat", "orb");
+		Hit("ceiling");
+		Assert.NotNull(Go("orbPieces"));
+		Assert.True(Heard("sound orbCrash"));
+		Assert.False(Go("finish").activeSelf);
+		Assert.Null(Go("orb").transform.parent);
+		Assert.Equal(3f, At("orb").x);
+		Assert.Equal(0f, Go("orb").transform.localScale.x);
+		Assert.Equal(1, PlayerPrefs.GetInt("OrbBroked_player2stage3try1"));
+		Assert.False(Enter("bat", "orb"));
+		Host.Wait(1.5f);
+		Assert.Equal(5f, Go("orb").transform.localScale.x);
+		Assert.True(Enter("bat", "orb"));
+	}
+
+	[Fact]
+	public void J33_ClockRunTimesTheDrops()
+	{
+		Stage(2);
+		Assert.False(Shown("drop0"));
+		Enter("bat", "clock");
+		Assert.True(Shown("drop0"));
+		Assert.True(Shown("timer") && Shown("record") && Shown("yourBest"));
+		Assert.Equal(1, Bat.nLives);
+		Assert.Null(Go("clock"));
+		Host.Wait(1.5f);
+		Assert.Matches("^01:5[0-9]{2}$", Text("timer"));
+		for (int i = 0; i < 3; i++)
+			Enter("bat", "drop" + i);
+		Enter("bat", "finish");
+		Assert.Equal(1, PlayerPrefs.GetInt("Star331"));
+		Assert.Equal(Bat.timer, PlayerPrefs.GetFloat("Record31"));
+		Assert.Equal(Bat.timer, PlayerPrefs.GetFloat("CurrentTime1"));
+	}
+
+	[Fact]
+	public void J34_AHitCostsALifeOncePerHalfSecond()
+	{
+		Stage(0);
+		Host.Key(KeyCode.D);
+		Hit("wall", 2, 0);
+		Assert.Equal(7, Bat.nLives);
+		Assert.Equal("life7", Sprite("life"));
+		Assert.True(Shown("life"));
+		Assert.Equal("batClosed0", Sprite("bat"));
+		Assert.Equal(-0.4f, Body.velocity.x, 3);
+		Assert.Equal(1, PlayerPrefs.GetInt("nHits_player2stage3try1"));
+		Assert.StartsWith("(", PlayerPrefs.GetString("hitPos1_player2stage3try1"));
+		Assert.NotNull(Go("camera").GetComponent<iTween>());
+		Hit("vigilant");
+		Assert.Equal(7, Bat.nLives);
+		Host.Wait(0.4f);
+		Assert.Equal("bat0", Sprite("bat"));
+		Host.Wait(0.1f);
+		Go("bat").transform.position = new Vector3(0, 1);
+		Hit("ceiling", 0, 3);
+		Assert.Equal(6, Bat.nLives);
+		Assert.Equal(-0.4f, Body.velocity.x, 3);
+		Host.Wait(1);
+		Assert.False(Shown("life"));
+	}
+
+	[Fact]
+	public void J35_TheLastLifeEndsTheRunUntilARestart()
+	{
+		Stage(0);
+		Bat.nLives = 1;
+		Hit("door", 3, 6);
+		Assert.Equal("batDead", Sprite("bat"));
+		Assert.True(Bat.gameOver);
+		Assert.Equal(1, PlayerPrefs.GetInt("Died_player2stage3try1"));
+		Assert.Equal(1f, Body.velocity.x, 1);
+		Host.Wait(0.5f);
+		Assert.True(Shown("restartTxt"));
+		Input.mousePosition = new Vector3(10, 1075);
+		Click("camera");
+		Assert.Single(Host.log.FindAll(l => l == "scene 3 loaded"));
+		Host.Key(KeyCode.A);
+		Assert.Equal(2, Host.log.FindAll(l => l == "scene 3 loaded").Count);
+		Host.Frame();
+		Host.Key(KeyCode.R);
+		Assert.Equal(3, Host.log.FindAll(l => l == "scene 3 loaded").Count);
+	}
+
+	[Fact]
+	public void J36_ACheckpointHoldsTheBatUntilItLeaves()
+	{
+		Stage(0);
+		Host.Key(KeyCode.D);
+		Enter("bat", "checkpoint");
+		Assert.Equal(0f, Body.gravityScale);
+		Assert.Equal(0f, Body.velocity.y);
+		Enter("bat", "drop0");
+		Assert.Equal("00/03", Text("dropsTxt"));
+		Host.Wait(1);
+		Assert.Equal(2f, At("bat").x);
+		Host.Wait(1);
+		Assert.Equal(0.9f, At("bat").y, 2);
+		Host.Contact(Go("bat"), Go("checkpoint"), "OnTriggerExit2D");
+		Enter("bat", "drop0");
+		Assert.Equal("01/03", Text("dropsTxt"));
+	}
+
+	[Fact]
+	public void J37_OnlyTheMatchingKeyOpensTheDoor()
+	{
+		Stage(0);
+		Assert.False(Enter("bat", "door"));
+		Enter("bat", "key2");
+		Assert.Same(Go("bat").transform, Go("key2").transform.parent);
+		Assert.True(Heard("sound coin"));
+		Enter("bat", "door");
+		Assert.False(Go("door").collider2D.isTrigger);
+		Go("bat").SendMessage("DoorTriggerTrue");
+		Assert.True(Go("door").collider2D.isTrigger);
+		Enter("bat", "key1");
+		Enter("bat", "door");
+		Assert.True(Heard("sound unlock"));
+		Assert.Null(Go("door"));
+		Assert.Null(Go("key1"));
+	}
+
+	[Fact]
+	public void J38_TheBookBobsAndIsKeptOnce()
+	{
+		Stage(0);
+		Host.Wait(1.15f);
+		Assert.Equal(0.9f, At("book").y, 2);
+		Enter("bat", "book");
+		Assert.Equal(1, PlayerPrefs.GetInt("Treasure11"));
+		Assert.True(Heard("sound treasure"));
+		Assert.Null(Go("book"));
+		Stage(0);
+		Assert.Null(Go("book"));
+	}
 }
