@@ -360,4 +360,104 @@ public class StageTests : Game
 		Stage(0);
 		Assert.Null(Go("book"));
 	}
+
+	[Fact]
+	public void J39_TheBossThrowsBonesUntilTheBatReachesIt()
+	{
+		Load(1);
+		Stage(0);
+		var boss = At("boss");
+		Enter("bat", "bossTrigger");
+		Enter("bat", "bossTrigger");
+		Assert.Single(Host.log.FindAll(l => l == "music play theme"));
+		Host.Wait(0.5f);
+		Assert.NotEqual(boss.ToString(), At("boss").ToString());
+		Host.Wait(1);
+		var bones = Host.objects.FindAll(o => o.name == "bone");
+		Assert.Equal(2, bones.Count);
+		var velocity = bones[1].GetComponent<Rigidbody2D>().velocity;
+		Assert.InRange(velocity.x, -5, 5);
+		Assert.InRange(velocity.y, -1, 7);
+		Assert.InRange(bones[1].GetComponent<Rigidbody2D>().spin, 5, 10);
+		Enter("bat", "boss");
+		Assert.True(Bat.gameOver);
+		Assert.Null(Go("boss").GetComponent<iTween>());
+		Host.Wait(2);
+		Assert.Equal(2, Host.objects.FindAll(o => o.name == "bone").Count);
+	}
+
+	[Fact]
+	public void J40_TheStalkerFollowsThePlayerInsideItsTrigger()
+	{
+		Stage(0);
+		Enter("stalker", "bat");
+		Host.Wait(1);
+		Assert.Equal(3.5f, Vector3.Distance(At("stalker"), At("bat")), 1);
+		Host.Contact(Go("stalker"), Go("bat"), "OnTriggerExit2D");
+		var at = At("stalker");
+		Host.Wait(1);
+		Assert.Equal(at.ToString(), At("stalker").ToString());
+	}
+
+	[Fact]
+	public void J41_TheVigilantSwingsAboutItsStart()
+	{
+		Stage(0);
+		Host.Wait(1.8f);
+		Assert.Equal(1.1f, At("vigilant").x, 3);
+		Host.Wait(1.8f);
+		Assert.Equal(-1.1f, At("vigilant").x, 3);
+	}
+
+	[Fact]
+	public void J42_TheStalactiteFallsAndShatters()
+	{
+		Stage(0);
+		Host.Wait(0.5f);
+		Assert.Equal(2.5f, At("stalactite").y);
+		Enter("stalactite", "bat");
+		Assert.InRange(At("stalactite").y, 2.3f, 2.4f);
+		var at = At("stalactite");
+		Host.Contact(Go("stalactite"), Go("wall"), "OnCollisionEnter2D");
+		Assert.Null(Go("stalactite"));
+		Assert.True(Heard("sound crack"));
+		Assert.Equal(at.ToString(), At("bluePieces").ToString());
+		Assert.True(Go("bluePieces/piece0").transform.localPosition.x < -0.1f);
+	}
+
+	[Fact]
+	public void J43_TheCameraFollowsWithinItsLimits()
+	{
+		Stage(0, 4);
+		var cam = Go("camera").transform;
+		Go("bat").transform.position = new Vector3(9, 0.5f);
+		Host.Wait(0.3f);
+		Assert.InRange(cam.position.y, 0.2f, 0.45f);
+		Host.Wait(2);
+		Assert.Equal(5.5f, cam.position.x);
+		Go("camera").SendMessage("CanFollow", false);
+		Go("bat").transform.position = new Vector3(0, -2);
+		Host.Wait(1);
+		Assert.Equal(5.5f, cam.position.x);
+		Go("camera").SendMessage("MoveToInitialPos");
+		Host.Wait(1);
+		Assert.Equal("(0.0, 0.0, -10.0)", cam.position.ToString());
+	}
+
+	[Fact]
+	public void J44_ShadowsFollowTheBatAndGrowNearIt()
+	{
+		Stage(0, 4);
+		iTween.Stop(Go("bat"));
+		Go("bat").transform.position = new Vector3(2, -1);
+		Host.Frame();
+		Host.Frame();
+		Assert.Equal(2f, At("shadow0").x);
+		Assert.Equal(-1f, At("shadow2").y);
+		Assert.Equal(0.5f, Go("shadow0").transform.localScale.x, 3);
+		Assert.True(Shown("shadow0"));
+		Assert.False(Shown("shadow1"));
+		Assert.False(Shown("shadow2"));
+		Assert.True(Shown("shadow3"));
+	}
 }
