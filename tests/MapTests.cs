@@ -212,4 +212,16 @@ public class MapTests : Game
 		Assert.Equal(Time.time - 0.5f, PlayerPrefs.GetFloat("TotalTime_player2"), 1);
 		Assert.Equal(1, Application.loadedLevel);
 	}
+
+	[Fact]
+	public void AStageButtonOnTheMapPlaysOnATapOnly()
+	{
+		Map(1, 4);
+		Assert.Equal(-5.066254f, Go("toMenu").transform.localPosition.x);
+		Host.Drag(Go("quickPlay"), new Vector2(0.5f, 0.5f), new Vector2(0.5f, 0.6f), 0.5f);
+		Assert.Equal(2, Application.loadedLevel);
+		Click("quickPlay");
+		Assert.Equal(3, Application.loadedLevel);
+		Assert.Equal(0, PlayerPrefs.GetInt("stage1"));
+	}
 }

@@ -6,6 +6,14 @@ public class StageTests : Game
 	static bat Bat => Get<bat>("bat");
 	static Rigidbody2D Body => Get<Rigidbody2D>("bat");
 	static string Sprite(string name) => Get<SpriteRenderer>(name).sprite.name;
+	static int Sprites(string name, float seconds)
+	{
+		var seen = new System.Collections.Generic.HashSet<string>();
+		for (float t = 0; t < seconds; t += Host.frameTime, Host.Frame())
+			seen.Add(Sprite(name));
+		return seen.Count;
+	}
+
 	static Vector3 At(string name) => Go(name).transform.position;
 
 	static void Stage(int state, int level = 3)
@@ -41,10 +49,7 @@ public class StageTests : Game
 		Assert.Equal("00/03", Text("dropsTxt"));
 		Host.Wait(1);
 		Assert.Equal(-0.1f, At("bat").y, 3);
-		var seen = new System.Collections.Generic.HashSet<string>();
-		for (int i = 0; i < 30; i++, Host.Frame())
-			seen.Add(Sprite("bat"));
-		Assert.Equal(2, seen.Count);
+		Assert.Equal(2, Sprites("bat", 0.5f));
 	}
 
 	[Fact]
@@ -459,5 +464,89 @@ public class StageTests : Game
 		Assert.False(Shown("shadow1"));
 		Assert.False(Shown("shadow2"));
 		Assert.True(Shown("shadow3"));
+	}
+
+	[Fact]
+	public void J13_TheHeartPulsesWithItsShinesHiddenAndTheThumbsTap()
+	{
+		Stage(0);
+		Go("finish").SetActive(true);
+		Host.Frame();
+		Assert.False(Go("shine0").activeSelf || Go("shine1").activeSelf);
+		Host.Wait(1);
+		Assert.Equal(1.1f, Go("finish").transform.localScale.x, 3);
+		Host.Wait(1);
+		Assert.Equal(0.9f, Go("finish").transform.localScale.x, 3);
+		Assert.NotEqual(Sprite("thumb0"), Sprite("thumb1"));
+		Assert.Equal(2, Sprites("thumb0", 0.6f));
+	}
+
+	[Fact]
+	public void J45_PauseStopsTimeAndShowsTheStage()
+	{
+		PlayerPrefs.SetInt("LoadStage1", 4);
+		PlayerPrefs.SetInt("Star141", 1);
+		PlayerPrefs.SetFloat("Record41", 9.5f);
+		Stage(0, 4);
+		Click("pause");
+		Assert.Equal(0f, Time.timeScale);
+		Assert.False(Go("thumb0").activeSelf || Shown("pause") || Shown("restartTxt"));
+		Assert.Equal(1f, Go("pausePopUp").transform.localScale.x);
+		Assert.Equal(2f, Go("pausePopUp").transform.localPosition.z);
+		Assert.Equal("minimap1", Go("pauseMinimapQuad").renderer.material.mainTexture.name);
+		Assert.True(Go("pauseStar1").activeSelf && !Go("pauseStar2").activeSelf);
+		Assert.Equal("YOUR BEST: 09:500", Text("pauseBest"));
+		Host.Frame();
+		Assert.Equal("RECORD: -", Text("pauseRecord"));
+		Host.Key(KeyCode.Escape);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.Equal(0f, Go("pausePopUp").transform.localScale.x);
+		Assert.True(Go("thumb0").activeSelf && Shown("pause"));
+		Host.Button("Start");
+		Click("closePause");
+		Assert.Equal(1f, Time.timeScale);
+		Host.Button("Start");
+		Host.Button("X");
+		Assert.Equal(2, Host.log.FindAll(l => l == "scene 4 loaded").Count);
+	}
+
+	[Fact]
+	public void NoPauseAfterGameOverButTheRestartComesBack()
+	{
+		Stage(0);
+		Bat.nLives = 1;
+		Hit("wall");
+		Host.Button("Start");
+		Assert.Equal(1f, Time.timeScale);
+		Host.Wait(0.5f);
+		Input.mousePosition = new Vector3(50, 1050);
+		Click("pause");
+		Assert.Equal(0f, Time.timeScale);
+		Assert.False(Shown("restartTxt"));
+		Click("closePause");
+		Assert.True(Shown("restartTxt") && Bat.canRestart);
+	}
+
+	[Fact]
+	public void J46_EndScreenButtonsReplayOrGoOn()
+	{
+		Stage(0);
+		Go("endScreen").SetActive(true);
+		Click("replay");
+		Assert.Equal(2, Host.log.FindAll(l => l == "scene 3 loaded").Count);
+		Host.Frame();
+		Go("endScreen").SetActive(true);
+		Click("next");
+		Assert.Equal(2, Application.loadedLevel);
+		Assert.Equal(1, PlayerPrefs.GetInt("GoToStage1"));
+		Stage(0);
+		Go("endScreen").SetActive(true);
+		Click("nextStage");
+		Assert.Equal(4, Application.loadedLevel);
+		Assert.Equal(1, PlayerPrefs.GetInt("stage1"));
+		Host.Frame();
+		Go("endScreen").SetActive(true);
+		Click("toMap");
+		Assert.Equal(2, Application.loadedLevel);
 	}
 }
