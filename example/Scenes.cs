@@ -269,6 +269,7 @@ public static class Scenes
 		Button<MenuBtn>("toMap", 0, -2, end.gameOverScreen).loadLevel = 2;
 		Button<BtnStage>("nextStage", 3, -2, end.gameOverScreen).isNextBtn = true;
 		end.quitBtn = Art("quit", -5, 2.5f, over);
+		end.quitBtn.AddComponent<BtnGameOver>();
 		end.thumb = new[] { Thumb("thumb0", -4, over, false), Thumb("thumb1", 4, over, true) };
 		end.loading = Art("loading", -3, 2, over, shown: false);
 		end.record = Text("record", over, false);
