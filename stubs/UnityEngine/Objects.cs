@@ -8,7 +8,7 @@ namespace UnityEngine
 
 	public class Object
 	{
-		public virtual string name { get; set; }
+		public string name;
 		internal bool destroyed;
 
 		public static implicit operator bool(Object o) => o is not null && !o.destroyed;
@@ -86,7 +86,6 @@ namespace UnityEngine
 	public class Component : Object
 	{
 		public GameObject gameObject;
-		public override string name { get => gameObject.name; set => gameObject.name = value; }
 		public Transform transform => gameObject.transform;
 		public string tag => gameObject.tag;
 		public Renderer renderer => gameObject.renderer;

@@ -61,7 +61,7 @@ namespace UnityEngine
 
 	public enum KeyCode { A, D, R, LeftArrow, RightArrow, Escape }
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began }
 
 	public struct Touch
 	{
