@@ -815,6 +815,7 @@ public class bat : MonoBehaviour {
                 tapRightHidden = true;
                 GameObject.FindGameObjectWithTag("gameover").SendMessage("HideThumb1");
             }
+            CancelFlap();
             sprite.sprite = textures[2];
             iTween.ShakeRotation(Camera.main.gameObject, iTween.Hash(
                 "amount", new Vector3(shakeAmount, shakeAmount, shakeAmount),

@@ -177,7 +177,7 @@ public class map : MonoBehaviour
             }
 
         if (Input.GetButtonDown("RightArrow"))
-            if (currentStage < PlayerPrefs.GetInt("HigherStage" + PlayerPrefs.GetInt("currentSlot")) - 2)
+            if (currentStage < PlayerPrefs.GetInt("HigherStage" + PlayerPrefs.GetInt("currentSlot")) - 2 && currentStage < stages.Length - 1)
             {
                 canMove = false;
 
@@ -189,7 +189,7 @@ public class map : MonoBehaviour
         // returns inside the 0.05 dead zone.
         if (Input.GetAxis("Horizontal") > 0.05f)
         {
-            if (currentStage < PlayerPrefs.GetInt("HigherStage" + PlayerPrefs.GetInt("currentSlot")) - 2)
+            if (currentStage < PlayerPrefs.GetInt("HigherStage" + PlayerPrefs.GetInt("currentSlot")) - 2 && currentStage < stages.Length - 1)
                 if (canMove)
                 {
                     canMove = false;

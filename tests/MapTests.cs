@@ -148,6 +148,13 @@ public class MapTests : Game
 		Map(0, 3);
 		Host.Key(KeyCode.Escape);
 		Assert.Equal(1, Application.loadedLevel);
+		Host.Axis("Horizontal", 0);
+		Map(1, 4, 4);
+		Host.Button("RightArrow");
+		Host.Axis("Horizontal", 1);
+		Host.Button("X");
+		Assert.True(InfoOpen);
+		Assert.Equal(1, PlayerPrefs.GetInt("stage1"));
 	}
 
 	[Fact]

@@ -303,6 +303,7 @@ public class StageTests : Game
 		Assert.Equal(1, PlayerPrefs.GetInt("Died_player2stage3try1"));
 		Assert.Equal(1f, Body.velocity.x, 1);
 		Host.Wait(0.5f);
+		Assert.Equal("batDead", Sprite("bat"));
 		Assert.True(Shown("restartTxt"));
 		Input.mousePosition = new Vector3(10, 1075);
 		Click("camera");
