@@ -52,6 +52,8 @@ public class MapTests : Game
 		Assert.Equal(3f, BatX);
 		Assert.Equal(1, PlayerPrefs.GetInt("stage1"));
 		Assert.True(InfoOpen);
+		Host.Wait(1.5f);
+		Assert.Equal(new Vector3(3, 0.7f), Go("mapBat").transform.localPosition);
 		Click("stage0/BtnStage");
 		Host.Wait(1);
 		Assert.Equal(4, PlayerPrefs.GetInt("LoadStage1"));
@@ -107,6 +109,8 @@ public class MapTests : Game
 		Host.Button("O");
 		Assert.False(InfoOpen);
 		Assert.Equal(2, Application.loadedLevel);
+		Host.Wait(0.5f);
+		Assert.Equal(0f, Go("stageinfo").transform.localScale.x);
 	}
 
 	[Fact]

@@ -1,6 +1,8 @@
 // Replacement of the iTween plug-in, written from its callers in the game's scripts. A tween is a component
 // on its object, advanced by Time.deltaTime: it takes its start values when it starts (after its delay), sets
-// the exact end value on its last frame, then sends oncomplete to oncompletetarget or its own object.
+// the exact end value on its last frame, then sends oncomplete to oncompletetarget or its own object. A new tween
+// replaces the running ones of its kind on its object, but a move by axis is not started while a move to a position
+// runs there; a finished or stopped tween is out of the way, so an oncomplete can launch the next.
 using System;
 using System.Collections;
 using UnityEngine;
@@ -32,15 +34,21 @@ public class iTween : MonoBehaviour
 	/// <summary>Removes every tween on the object.</summary>
 	public static void Stop(GameObject target)
 	{
-		foreach (var t in target.GetComponents<iTween>())
-		{
-			t.enabled = false;
-			Destroy(t);
-		}
+		Array.ForEach(target.GetComponents<iTween>(), Stop);
+	}
+
+	static void Stop(iTween t)
+	{
+		t.enabled = false;
+		Destroy(t);
 	}
 
 	static void Launch(GameObject target, string kind, Hashtable args)
 	{
+		var running = Array.FindAll(target.GetComponents<iTween>(), r => r.enabled && r.kind == kind);
+		if (kind == "move" && !args.Contains("position") && Array.Exists(running, r => r.args.Contains("position")))
+			return;
+		Array.ForEach(running, Stop);
 		var t = target.AddComponent<iTween>();
 		t.kind = kind;
 		t.args = args;
@@ -121,15 +129,14 @@ public class iTween : MonoBehaviour
 			float e = Ease(args.Contains("easetype") ? (string)args["easetype"] : "linear", t);
 			var now = Current;
 			var step = from + (to - from) * e;
-			// A move by axis sets only its own axes, so tweens of the other axes go on beside it.
+			// A move by axis sets only its own axes and leaves the others as they are.
 			if (kind == "move" && !args.Contains("position"))
 				step = new Vector3(args.Contains("x") ? step.x : now.x, args.Contains("y") ? step.y : now.y, args.Contains("z") ? step.z : now.z);
 			Current = step;
 		}
 		if (t < 1)
 			return;
-		enabled = false;
-		Destroy(this);
+		Stop(this);
 		if (args.Contains("oncomplete"))
 		{
 			var target = args.Contains("oncompletetarget") ? (GameObject)args["oncompletetarget"] : gameObject;
