@@ -16,6 +16,7 @@ public static class Program
 		{
 			Screen.width = int.Parse(args[0]);
 			Screen.height = int.Parse(args[1]);
+			Input.mousePosition = new Vector3(Screen.width / 2f, Screen.height / 2f);
 		}
 		Host.Start(0);
 		string line;
@@ -56,6 +57,7 @@ public static class Program
 			case "enter": Host.Contact(Find(w[1]), Find(w[2]), "OnTriggerEnter2D"); break;
 			case "exit": Host.Contact(Find(w[1]), Find(w[2]), "OnTriggerExit2D"); break;
 			case "hit": Host.Contact(Find(w[1]), Find(w[2]), "OnCollisionEnter2D", new Vector2(Number(w[3]), Number(w[4]))); break;
+			case "send": Find(w[1]).SendMessage(w[2]); break;
 			case "show": Show(Find(w[1])); break;
 			case "prefs":
 				foreach (var p in PlayerPrefs.prefs.Where(p => p.Key.StartsWith(w.ElementAtOrDefault(1) ?? "")).OrderBy(p => p.Key))
@@ -74,6 +76,11 @@ public static class Program
 			line += " alpha " + o.renderer.material.color.a.ToString("0.00", CultureInfo.InvariantCulture);
 		if (o.renderer is SpriteRenderer s && s.sprite)
 			line += " sprite " + s.sprite.name;
+		float z = (o.transform.localEulerAngles.z % 360 + 360) % 360;
+		if (z != 0)
+			line += " rotation " + z.ToString("0.0", CultureInfo.InvariantCulture);
+		if (o.renderer && o.renderer.material.mainTextureOffset.x != 0)
+			line += " offset " + o.renderer.material.mainTextureOffset.x.ToString("0.00", CultureInfo.InvariantCulture);
 		if (o.GetComponent<Camera>())
 			line += " size " + o.GetComponent<Camera>().orthographicSize.ToString(CultureInfo.InvariantCulture);
 		var text = o.GetComponent<SpriteText>()?.text ?? o.GetComponent<TextMesh>()?.text;

@@ -184,6 +184,7 @@ public class MapTests : Game
 		Host.Wait(0.5f);
 		Assert.Equal(x, panel.position.x);
 		Host.Drag(Go("swipe"), new Vector2(0.5f, 0.5f), new Vector2(0.55f, 0.5f), 0.1f);
+		Assert.Equal(x + 0.5867f, panel.position.x, 2);
 		x = panel.position.x;
 		Host.Wait(0.5f);
 		Assert.True(panel.position.x > x);

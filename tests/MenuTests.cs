@@ -26,7 +26,8 @@ public class MenuTests : Game
 	[Fact]
 	public void J7_BackButtonSlidesTheSlotsAway()
 	{
-		Load(1);
+		Application.LoadLevel(1);
+		Host.Frame();
 		Assert.Equal(-5.189747f, Go("back").transform.localPosition.x);
 		Go("menu").SendMessage("ShowSlots");
 		Host.Wait(1.1f);

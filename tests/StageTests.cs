@@ -436,6 +436,7 @@ public class StageTests : Game
 	{
 		Stage(0, 4);
 		var cam = Go("camera").transform;
+		iTween.Stop(Go("bat"));
 		Go("bat").transform.position = new Vector3(9, 0.5f);
 		Host.Wait(0.3f);
 		Assert.InRange(cam.position.y, 0.2f, 0.45f);

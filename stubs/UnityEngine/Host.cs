@@ -72,13 +72,7 @@ namespace UnityEngine
 		{
 			Time.deltaTime = frameTime * Time.timeScale;
 			now += Time.deltaTime;
-			var scripts = objects.SelectMany(o => o.components).OfType<MonoBehaviour>().ToArray();
-			foreach (var s in scripts)
-				if (!s.started && Live(s))
-				{
-					s.started = true;
-					Call(s, "Start", null);
-				}
+			var scripts = Begin();
 			foreach (var s in scripts)
 				if (s.started && Live(s))
 					Call(s, "Update", null);
@@ -108,6 +102,19 @@ namespace UnityEngine
 			ClearInput();
 			if (pendingLevel >= 0)
 				Load();
+		}
+
+		/// <summary>Start for the live scripts that have not had it; returns the scripts of the scene.</summary>
+		static MonoBehaviour[] Begin()
+		{
+			var scripts = objects.SelectMany(o => o.components).OfType<MonoBehaviour>().ToArray();
+			foreach (var s in scripts)
+				if (!s.started && Live(s))
+				{
+					s.started = true;
+					Call(s, "Start", null);
+				}
+			return scripts;
 		}
 
 		public static void Wait(float seconds)
@@ -149,6 +156,7 @@ namespace UnityEngine
 			Start(level);
 			foreach (var o in objects.ToArray())
 				o.SendMessage("OnLevelWasLoaded", level, SendMessageOptions.DontRequireReceiver);
+			Begin();
 		}
 
 		static bool Kept(GameObject o) => o.keep || o.transform.parent is not null && Kept(o.transform.parent.gameObject);
@@ -282,10 +290,11 @@ namespace UnityEngine
 			Release(o);
 		}
 
-		/// <summary>Press on the object at one viewport point, move to another in the given time, release there.</summary>
+		/// <summary>A finger presses on the object at one viewport point, moves to another in the given time, releases there.</summary>
 		public static void Drag(GameObject o, Vector2 from, Vector2 to, float seconds)
 		{
 			Input.mousePosition = new Vector3(from.x * Screen.width, from.y * Screen.height);
+			Input.touches.Add(new Touch { phase = TouchPhase.Began, position = Input.mousePosition });
 			Press(o);
 			int frames = Math.Max(1, (int)Math.Round(seconds / frameTime));
 			for (int i = 1; i <= frames; i++)
