@@ -107,7 +107,7 @@ public class bat : MonoBehaviour {
  
         PlayerPrefs.SetInt("TryOrder_" + "player" + currentPlayer, tryOrder + 1);
         PlayerPrefs.SetInt("TryOrder_" + "player" + currentPlayer + "stage" + Application.loadedLevel+"try"+nTimes, tryOrder + 1);
-        PlayerPrefs.SetString("TryDateTime_" + "player" + currentPlayer + "stage" + Application.loadedLevel + "try" + nTimes, System.DateTime.Now.ToString("dd/MM/yyyy hh:mm:ss"));
+        PlayerPrefs.SetString("TryDateTime_" + "player" + currentPlayer + "stage" + Application.loadedLevel + "try" + nTimes, System.DateTime.Now.ToString("dd/MM/yyyy HH:mm:ss"));
         // Clears the flag that JumpLeft and JumpRight check, so a flag left set by an earlier
         // scene can't lock the controls.
         PlayerPrefs.SetInt("InfoOpenned", 0);
@@ -440,7 +440,8 @@ public class bat : MonoBehaviour {
 						// taken.
 						if (nDrops == maxDrops)
 						{
-							heart.SetActive(true);
+							if (heart != null)
+								heart.SetActive(true);
 							AudioSource.PlayClipAtPoint (swordAudio, Vector3.zero);
 						}
                     }
@@ -453,7 +454,8 @@ public class bat : MonoBehaviour {
 						nDrops++;
 						if (nDrops == maxDrops)
 						{
-							heart.SetActive(true);
+							if (heart != null)
+								heart.SetActive(true);
 							AudioSource.PlayClipAtPoint (swordAudio, Vector3.zero);
 						}
                     }
@@ -647,7 +649,7 @@ public class bat : MonoBehaviour {
 			PlayerPrefs.Save ();
 			// Sends the time as text with three decimals, such as "12.346", even for untimed runs,
 			// where it is "0.000".
-			StartCoroutine (SendRecord (timer.ToString ("0.000")));
+			StartCoroutine (SendRecord (timer.ToString ("0.000", System.Globalization.CultureInfo.InvariantCulture)));
 			GameObject.FindGameObjectWithTag ("gameover").SendMessage ("UpdateRecord");
 			Invoke ("ShowEndScreen", 0.5f);
 		}
@@ -851,7 +853,8 @@ public class bat : MonoBehaviour {
             {
                 Instantiate(orbPieces, hasOrb.transform.position, Quaternion.identity);
                 AudioSource.PlayClipAtPoint(orbCrashSound, Vector3.zero);
-                heart.SetActive(false);
+                if (heart != null)
+                    heart.SetActive(false);
                 hasOrb = null;
                 orb.transform.parent = null;
                 orb.transform.position = orbPos;

@@ -29,8 +29,8 @@ public class BtnPlayStage : MonoBehaviour
 	void OnMouseUpAsButton()
 	{
 		transform.localScale = initialSize;
-		// Throws if nothing is stored, since the key then reads 0 and reloads the first scene.
-		Application.LoadLevel(PlayerPrefs.GetInt("LoadStage" + PlayerPrefs.GetInt("currentSlot").ToString()));
+		// With nothing stored yet, the first stage (scene 3) loads, as the map reads the key.
+		Application.LoadLevel(PlayerPrefs.GetInt("LoadStage" + PlayerPrefs.GetInt("currentSlot").ToString(), 3));
 	}
 	void OnMouseExit()
 	{

@@ -133,8 +133,7 @@ public class GameOverManager : MonoBehaviour
 	
 	/// <summary>
 	/// Fetches the online record for this level and shows the lower of it and the slot's own best;
-	/// a reply that is not a number makes float.Parse throw and ends the coroutine, so the loading
-	/// marker stays visible.
+	/// a reply that is not a number counts as 0, meaning no record.
 	/// </summary>
 	public virtual IEnumerator GetRecord ()
 	{
@@ -144,11 +143,13 @@ public class GameOverManager : MonoBehaviour
 		
 		yield return w;
 		
-		var best = float.Parse(w.text);
+		float best;
+		if(!float.TryParse(w.text, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out best))
+			best = 0;
 		
 		var your = PlayerPrefs.GetFloat(("Record" + Application.loadedLevel) + PlayerPrefs.GetInt("currentSlot"));
 		
-		if(your != 0 && your < best)
+		if(your != 0 && (your < best || best == 0))
 			best = your;
 		
 		// UpdateRecord compares new times against this value, so it must be set before

@@ -21,7 +21,7 @@ public class MenuBat : MonoBehaviour
 			BatDown();
 		}
 		// Flapping reads textures[0] and textures[1], so it needs at least two sprites.
-		if(textures.Length > 0)
+		if(textures.Length > 1)
 			FlapWing1();
 	}
 	public virtual void BatUp()

@@ -86,7 +86,7 @@ public class MenuBtn : MonoBehaviour
 		else if(isNextBtn)
 		{
 			// The map loads first, and the next stage is stored as the next scene index minus 3.
-			if(Application.loadedLevel+1 <= Application.levelCount)
+			if(Application.loadedLevel+1 < Application.levelCount)
 			{
 				Application.LoadLevel(2);//go to map
 				PlayerPrefs.SetInt("GoToStage"+PlayerPrefs.GetInt("currentSlot").ToString(), Application.loadedLevel+1-3);

@@ -124,13 +124,14 @@ public class PausePopUp : MonoBehaviour {
 		yield return w;
 		
 		float best;
-		if(!float.TryParse(w.text, out best))
+		if(!float.TryParse(w.text, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out best))
 			best = 0;
 		
 		float your = PlayerPrefs.GetFloat("Record"+PlayerPrefs.GetInt("LoadStage"+PlayerPrefs.GetInt("currentSlot"))+PlayerPrefs.GetInt("currentSlot"));
-		// A nonzero local best lower than the server's value is shown as the record instead.
+		// A nonzero local best lower than the server's value, or where the server has none, is shown
+		// as the record instead.
 		if(your != 0)
-			if(your < best)
+			if(your < best || best == 0)
 				best = your;
 		
 		lastBest = best;

@@ -110,8 +110,8 @@ public class StageInfoPopUp : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// An unparseable reply counts as 0, shown as "-". A lower nonzero local best replaces the
-	/// server value.
+	/// An unparseable reply counts as 0, shown as "-". A nonzero local best replaces the server
+	/// value when lower, or when the server has none.
 	/// </summary>
 	public virtual IEnumerator GetRecord(){
 		WWWForm form  = new WWWForm(); 
@@ -121,12 +121,12 @@ public class StageInfoPopUp : MonoBehaviour {
 		yield return w;
 		
 		float best;
-		if(!float.TryParse(w.text, out best))
+		if(!float.TryParse(w.text, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out best))
 			best = 0;
 		
 		float your = PlayerPrefs.GetFloat("Record"+PlayerPrefs.GetInt("LoadStage"+PlayerPrefs.GetInt("currentSlot"))+PlayerPrefs.GetInt("currentSlot"));
 		if(your != 0)
-			if(your < best)
+			if(your < best || best == 0)
 				best = your;
 		
 		lastBest = best;

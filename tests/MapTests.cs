@@ -74,6 +74,7 @@ public class MapTests : Game
 	[Fact]
 	public void J17_StageInfoShowsMinimapStarsAndTimes()
 	{
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
 		PlayerPrefs.SetInt("Star241", 1);
 		PlayerPrefs.SetFloat("Record41", 12.5f);
 		Ask("bat_insertRecord.php", 4, "20.25");
@@ -116,6 +117,9 @@ public class MapTests : Game
 	[Fact]
 	public void J19_PlayLoadsTheChosenStage()
 	{
+		Load(2);
+		Click("playStage");
+		Assert.Equal(3, Application.loadedLevel);
 		Map(0, 4);
 		Click("stage1/BtnStage");
 		Host.Wait(1.1f);

@@ -98,6 +98,12 @@ public class StageTests : Game
 		Assert.Equal("03/03", Text("dropsTxt"));
 		Assert.True(Go("finish").activeSelf);
 		Assert.True(Heard("sound sword"));
+		// A stage with no finish object still counts its last drop.
+		Stage(0);
+		Bat.heart = null;
+		for (int i = 0; i < 3; i++)
+			Enter("bat", "drop" + i);
+		Assert.Equal("03/03", Text("dropsTxt"));
 	}
 
 	[Fact]
@@ -179,6 +185,7 @@ public class StageTests : Game
 	[Fact]
 	public void J30_EndScreenShowsTheRecordsAndABetterTime()
 	{
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
 		Stage(2);
 		Assert.Equal("YOUR BEST: -", Text("yourBest"));
 		Assert.Equal("RECORD: -", Text("record"));
@@ -199,6 +206,15 @@ public class StageTests : Game
 		Assert.Equal(Text("record").Replace("RECORD", "YOUR BEST"), Text("yourBest"));
 		Host.Frame();
 		Assert.StartsWith("2.", Ask("getRecord.php", 3));
+		PlayerPrefs.DeleteKey("Record31");
+		Stage(2);
+		Assert.StartsWith("RECORD: 02:", Text("record"));
+		// With the server out of reach, the own best is the record.
+		System.Environment.SetEnvironmentVariable("WWW_HOST", "localhost:1");
+		PlayerPrefs.SetFloat("Record31", 20.5f);
+		Stage(2);
+		Assert.Equal("RECORD: 20:500", Text("record"));
+		Assert.False(Shown("loading"));
 	}
 
 	[Fact]
@@ -243,6 +259,11 @@ public class StageTests : Game
 		Host.Wait(1.5f);
 		Assert.Equal(5f, Go("orb").transform.localScale.x);
 		Assert.True(Enter("bat", "orb"));
+		// On a stage with no finish object the orb breaks all the same.
+		Bat.heart = null;
+		Host.Wait(0.5f);
+		Hit("ceiling");
+		Assert.Null(Go("orb").transform.parent);
 	}
 
 	[Fact]
@@ -499,7 +520,7 @@ public class StageTests : Game
 		Assert.True(Go("pauseStar1").activeSelf && !Go("pauseStar2").activeSelf);
 		Assert.Equal("YOUR BEST: 09:500", Text("pauseBest"));
 		Host.Frame();
-		Assert.Equal("RECORD: -", Text("pauseRecord"));
+		Assert.Equal("RECORD: 09:500", Text("pauseRecord"));
 		Host.Key(KeyCode.Escape);
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Equal(0f, Go("pausePopUp").transform.localScale.x);
