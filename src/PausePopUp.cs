@@ -195,6 +195,4 @@ public class PausePopUp : MonoBehaviour {
 			}			
 		}
 	}
-	
-	public virtual void Main (){}
 }

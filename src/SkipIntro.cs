@@ -13,6 +13,4 @@ public class SkipIntro : MonoBehaviour {
 	public virtual void  Update (){
 		
 	}
-	
-	public virtual void  Main (){}
 }

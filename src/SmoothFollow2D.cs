@@ -104,6 +104,4 @@ public class SmoothFollow2D : MonoBehaviour {
 			}
 		}
 	}
-
-	public virtual void Main (){}
 }

@@ -176,6 +176,4 @@ public class StageInfoPopUp : MonoBehaviour {
 		
 		return prefix+(fraction*1000).ToString("000");
 	}
-	
-	public virtual void Main (){}
 }

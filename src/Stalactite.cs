@@ -30,6 +30,4 @@ public class Stalactite : MonoBehaviour {
 			rigidbody2D.velocity = velocity;
 		}	
 	}
-	
-	public virtual void  Main (){}
 }
