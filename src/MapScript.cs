@@ -16,16 +16,10 @@ public class map : MonoBehaviour
     public MenuBat batScript;
     public GameObject[] stages;
     public NextStages[] nextStages;
-    public int higherStage;
+    public int higherStage = 7;
     public int currentStage;
-    public bool canMove;
+    public bool canMove = true;
     public bool followBat;
-
-    public map()
-    {
-        higherStage = 7;
-        canMove = true;
-    }
 
     /// <summary>
     /// A nonzero GoToStage for the slot sends the character there on load; ShowInfo resets it to 0

@@ -4,9 +4,7 @@ using UnityEngine;
 [Serializable]
 public class rotate : MonoBehaviour
 {
-    public float vel;
-
-    public rotate() => vel = 100f;
+    public float vel = 100f;
 
     public virtual void Start() {}
 
