@@ -238,15 +238,10 @@ public class bat : MonoBehaviour {
 
         if (sombras.Length > 0)
         {
-            float dist0;
-            float dist1;
-            float dist2;
-            float dist3;
-
-            dist0 = Vector3.Distance(transform.position, sombras[0].transform.position);
-            dist1 = Vector3.Distance(transform.position, sombras[1].transform.position);
-            dist2 = Vector3.Distance(transform.position, sombras[2].transform.position);
-            dist3 = Vector3.Distance(transform.position, sombras[3].transform.position);
+            float dist0 = Vector3.Distance(transform.position, sombras[0].transform.position);
+            float dist1 = Vector3.Distance(transform.position, sombras[1].transform.position);
+            float dist2 = Vector3.Distance(transform.position, sombras[2].transform.position);
+            float dist3 = Vector3.Distance(transform.position, sombras[3].transform.position);
 
             
             	// Size is inverse to distance, so shadows grow as the character gets closer.
@@ -257,36 +252,20 @@ public class bat : MonoBehaviour {
             	sombras[3].transform.localScale = 0.5f * Vector3.one * 1/dist3;
             
 
-			float x0;
-			Vector3 pos0;
-
-			x0 = transform.position.x;
-			pos0 = sombras[0].transform.position;
-			pos0.x = x0;
+			Vector3 pos0 = sombras[0].transform.position;
+			pos0.x = transform.position.x;
 			sombras[0].transform.position = pos0;
 
-            float x1;
-            Vector3 pos1;
-
-            x1 = transform.position.x;
-            pos1 = sombras[1].transform.position;
-            pos1.x = x1;
+            Vector3 pos1 = sombras[1].transform.position;
+            pos1.x = transform.position.x;
             sombras[1].transform.position = pos1;
 
-			float y2;
-			Vector3 pos2;
-
-			y2 = transform.position.y;
-			pos2 = sombras[2].transform.position;
-			pos2.y = y2;
+			Vector3 pos2 = sombras[2].transform.position;
+			pos2.y = transform.position.y;
 			sombras[2].transform.position = pos2;
 
-			float y3;
-            Vector3 pos3;
-
-            y3 = transform.position.y;
-            pos3 = sombras[3].transform.position;
-            pos3.y = y3;
+            Vector3 pos3 = sombras[3].transform.position;
+            pos3.y = transform.position.y;
             sombras[3].transform.position = pos3;
 
             print("dist0 = " + dist0);
@@ -517,10 +496,8 @@ public class bat : MonoBehaviour {
                 AudioSource.PlayClipAtPoint(coinAudio, Vector3.zero);
 				col.gameObject.transform.parent = transform;
 				col.gameObject.transform.localPosition = new Vector3 (0.02f, -0.05f, -1);
-				int z = -90;
-				Vector3 temp;
-				temp = col.gameObject.transform.localEulerAngles;
-				temp.z = z;
+				Vector3 temp = col.gameObject.transform.localEulerAngles;
+				temp.z = -90;
 				col.gameObject.transform.localEulerAngles = temp;
             }
 			else if (col.tag == "door") 
@@ -571,14 +548,7 @@ public class bat : MonoBehaviour {
 				iTween.Stop (boss);
 			}
 		} else if (col.tag == "door") {
-			Door door = (Door)col.gameObject.GetComponent("Door");
-			bool opened=false;
-			
-			
-			
-			if (!opened) {
-				col.isTrigger = false;
-			}
+			col.isTrigger = false;
 		}
 
 	}
@@ -935,7 +905,7 @@ public class bat : MonoBehaviour {
 	public IEnumerator SendRecord(string record)
 	{
 		WWWForm form = new WWWForm();
-		form.AddField("userid", SystemInfo.deviceUniqueIdentifier.ToString());
+		form.AddField("userid", SystemInfo.deviceUniqueIdentifier);
 		form.AddField("deviceName", SystemInfo.deviceName);
 		form.AddField("levelId", Application.loadedLevel.ToString());
 		form.AddField("record", record);

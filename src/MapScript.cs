@@ -40,8 +40,7 @@ public class map : MonoBehaviour
         PlayerPrefs.SetInt("InfoOpenned", 0);
         PlayerPrefs.Save();
 
-        var i = 0;
-        for (; i < stages.Length; i++)
+        for (var i = 0; i < stages.Length; i++)
         {
             var control = (BtnStage) stages[i].transform.Find("BtnStage").GetComponent("BtnStage");
             control.mapScript = this;
@@ -70,8 +69,7 @@ public class map : MonoBehaviour
 
         // HigherStage counts from 1, so HigherStage minus 1 stages are shown; the bound check
         // keeps an oversized saved value from overrunning the array.
-        i = 0;
-        for (; i < PlayerPrefs.GetInt("HigherStage" + PlayerPrefs.GetInt("currentSlot")) - 1; i++)
+        for (var i = 0; i < PlayerPrefs.GetInt("HigherStage" + PlayerPrefs.GetInt("currentSlot")) - 1; i++)
             if (i < stages.Length)
                 stages[i].SetActive(true);
     }

@@ -46,7 +46,6 @@ public class PausePopUp : MonoBehaviour {
 
 		GameObject.FindGameObjectWithTag("Player").SendMessage("HideRestartTxt");
 
-		float ff;
 		Vector3 pos = transform.localPosition;
 		pos.z = 2;
 		transform.localPosition = pos;
@@ -58,21 +57,19 @@ public class PausePopUp : MonoBehaviour {
 			minimapQuad.renderer.material.mainTexture = minimapTextures[PlayerPrefs.GetInt("LoadStage"+PlayerPrefs.GetInt("currentSlot"))-3];
 			
 			// The width is the texture's aspect ratio, so a 512x256 minimap gives 2.
-			float xx = minimapTextures[PlayerPrefs.GetInt("LoadStage"+PlayerPrefs.GetInt("currentSlot"))-3].width*1.0f/minimapTextures[PlayerPrefs.GetInt("LoadStage"+PlayerPrefs.GetInt("currentSlot"))-3].height*1.0f;
 			Vector3 scale = minimapObj.transform.localScale;
-			scale.x = xx;
+			scale.x = minimapTextures[PlayerPrefs.GetInt("LoadStage"+PlayerPrefs.GetInt("currentSlot"))-3].width*1.0f/minimapTextures[PlayerPrefs.GetInt("LoadStage"+PlayerPrefs.GetInt("currentSlot"))-3].height*1.0f;
 			minimapObj.transform.localScale = scale;
 			
 			// The width is capped at 2.6, so a 1024x256 texture (ratio 4) is still drawn 2.6 wide.
-			float xc = Mathf.Clamp(minimapObj.transform.localScale.x, 0, 2.6f);
 			scale = minimapObj.transform.localScale;
-			scale.x = xc;
+			scale.x = Mathf.Clamp(minimapObj.transform.localScale.x, 0, 2.6f);
 			minimapObj.transform.localScale = scale;
 		}
 		
 		UpdateObjs();
 
-		ff = PlayerPrefs.GetFloat("Record"+PlayerPrefs.GetInt("LoadStage"+PlayerPrefs.GetInt("currentSlot"))+PlayerPrefs.GetInt("currentSlot"));
+		float ff = PlayerPrefs.GetFloat("Record"+PlayerPrefs.GetInt("LoadStage"+PlayerPrefs.GetInt("currentSlot"))+PlayerPrefs.GetInt("currentSlot"));
 		if(ff != 0)
 			yourBest.text = "YOUR BEST: "+PrintRecord(ff);
 		else
@@ -172,10 +169,8 @@ public class PausePopUp : MonoBehaviour {
 	/// Whole seconds, then thousandths, with no split into minutes. 75.25 gives "75:250".
 	/// </summary>
 	public virtual string PrintRecord (float f){
-		float seconds;
-		float fraction;
-		seconds = Mathf.Floor(f);
-		fraction = f - Mathf.Floor(f);
+		float seconds = Mathf.Floor(f);
+		float fraction = f - Mathf.Floor(f);
 		
 		string prefix = seconds.ToString("00")+":";
 		

@@ -69,37 +69,32 @@ public class SmoothFollow2D : MonoBehaviour {
 			if(!float.IsNaN(thisTransform.position.x)){
 				// Damping comes first and the clamp second, so the camera stays in bounds even
 				// when the target leaves them.
-				float volx1 = Mathf.SmoothDamp(thisTransform.position.x, target.position.x, ref velocity.x, smoothTime);
 				Vector3 pos = thisTransform.position;
-				pos.x = volx1;
+				pos.x = Mathf.SmoothDamp(thisTransform.position.x, target.position.x, ref velocity.x, smoothTime);
 				thisTransform.position = pos;
 				
 				// With no per-ratio limits the single limitXMin and limitXMax pair is used.
 				// Otherwise both arrays need an entry at ratioId.
 				if(limitXMins.Length == 0){
-					float volx2 = Mathf.Clamp(thisTransform.position.x, limitXMin, limitXMax);
 					pos = thisTransform.position;
-					pos.x = volx2;
+					pos.x = Mathf.Clamp(thisTransform.position.x, limitXMin, limitXMax);
 					thisTransform.position = pos;
 				}
 				else{
-					float volx3 = Mathf.Clamp(thisTransform.position.x, limitXMins[ratioId], limitXMaxs[ratioId]);
 					pos = thisTransform.position;
-					pos.x = volx3;
+					pos.x = Mathf.Clamp(thisTransform.position.x, limitXMins[ratioId], limitXMaxs[ratioId]);
 					thisTransform.position = pos;		
 				}
 			}
 
 			// Limit vertical movement
 			if(!float.IsNaN(thisTransform.position.y)){
-				float voly1 = Mathf.SmoothDamp(thisTransform.position.y, target.position.y, ref velocity.y, smoothTime);
 				Vector3 pos = thisTransform.position;
-				pos.y = voly1;
+				pos.y = Mathf.SmoothDamp(thisTransform.position.y, target.position.y, ref velocity.y, smoothTime);
 				thisTransform.position = pos;
 				
-				float voly2 = Mathf.Clamp(thisTransform.position.y, limitYMin, limitYMax);
 				pos = thisTransform.position;
-				pos.y = voly2;
+				pos.y = Mathf.Clamp(thisTransform.position.y, limitYMin, limitYMax);
 				thisTransform.position = pos;
 			}
 		}

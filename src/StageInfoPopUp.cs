@@ -48,14 +48,12 @@ public class StageInfoPopUp : MonoBehaviour {
 		minimapQuad.renderer.material.mainTexture = minimapTextures[PlayerPrefs.GetInt("LoadStage"+PlayerPrefs.GetInt("currentSlot"))-3];
 		
 		// Aspect ratio of the minimap, capped at 2.6 below. 512x256 gives 2.
-		float xx = minimapTextures[PlayerPrefs.GetInt("LoadStage"+PlayerPrefs.GetInt("currentSlot"))-3].width*1.0f/minimapTextures[PlayerPrefs.GetInt("LoadStage"+PlayerPrefs.GetInt("currentSlot"))-3].height*1.0f;
 		Vector3 scale = minimapObj.transform.localScale;
-		scale.x = xx;
+		scale.x = minimapTextures[PlayerPrefs.GetInt("LoadStage"+PlayerPrefs.GetInt("currentSlot"))-3].width*1.0f/minimapTextures[PlayerPrefs.GetInt("LoadStage"+PlayerPrefs.GetInt("currentSlot"))-3].height*1.0f;
 		minimapObj.transform.localScale = scale;
 		
-		float xc = Mathf.Clamp(minimapObj.transform.localScale.x, 0, 2.6f);
 		scale = minimapObj.transform.localScale;
-		scale.x = xc;
+		scale.x = Mathf.Clamp(minimapObj.transform.localScale.x, 0, 2.6f);
 		minimapObj.transform.localScale = scale;
 		
 		UpdateObjs();
@@ -167,10 +165,8 @@ public class StageInfoPopUp : MonoBehaviour {
 	/// Seconds, then thousandths, with no minutes. 75.25 gives "75:250".
 	/// </summary>
 	public virtual string PrintRecord (float f){
-		float seconds;
-		float fraction;
-		seconds = Mathf.Floor(f);
-		fraction = f - Mathf.Floor(f);
+		float seconds = Mathf.Floor(f);
+		float fraction = f - Mathf.Floor(f);
 		
 		string prefix = seconds.ToString("00")+":";
 		

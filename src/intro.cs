@@ -13,24 +13,22 @@ public class intro : MonoBehaviour
     /// </summary>
     public virtual void Start()
     {
-        GameObject unityObject = Camera.main.gameObject;
         Hashtable iTweenOptions = new Hashtable();
         iTweenOptions.Add("y", 2.444103f);
         iTweenOptions.Add("time", 3f);
         iTweenOptions.Add("easetype", "easeInOutQuad");
         iTweenOptions.Add("oncompletetarget", gameObject);
-        iTween.MoveTo(unityObject, iTweenOptions);
+        iTween.MoveTo(Camera.main.gameObject, iTweenOptions);
         Invoke("FadeCafe", 3f);
         Invoke("SkipIntro", 4f);
     }
 
     public virtual void FadeCafe()
     {
-        GameObject unityObject = cafeLogo;
         Hashtable iTweenOptions = new Hashtable();
         iTweenOptions.Add("alpha", 0f);
         iTweenOptions.Add("time", 1f);
-        iTween.FadeTo(unityObject, iTweenOptions);
+        iTween.FadeTo(cafeLogo, iTweenOptions);
     }
 
     public virtual void SkipIntro() => Application.LoadLevel(1);
