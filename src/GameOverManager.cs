@@ -29,7 +29,7 @@ public class GameOverManager : MonoBehaviour
 	{
 		// Per-slot best time is stored under "Record" + level index + slot number; 0 means no time
 		// yet, so 0 is never shown as a time.
-		var myBest = PlayerPrefs.GetFloat(("Record" + Application.loadedLevel) + PlayerPrefs.GetInt("currentSlot"));
+		var myBest = PlayerPrefs.GetFloat("Record" + Application.loadedLevel + PlayerPrefs.GetInt("currentSlot"));
 		if (myBest != 0)
 			yourBest.text = "YOUR BEST: " + PrintRecord(myBest);
 		else
@@ -110,7 +110,7 @@ public class GameOverManager : MonoBehaviour
 	/// </summary>
 	public virtual void UpdateRecord ()
 	{
-		var myBest = PlayerPrefs.GetFloat(("Record" + Application.loadedLevel) + PlayerPrefs.GetInt("currentSlot"));
+		var myBest = PlayerPrefs.GetFloat("Record" + Application.loadedLevel + PlayerPrefs.GetInt("currentSlot"));
 		if (myBest != 0)
 			yourBest.text = "YOUR BEST: " + PrintRecord(myBest);
 		else
@@ -147,7 +147,7 @@ public class GameOverManager : MonoBehaviour
 		if(!float.TryParse(w.text, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out best))
 			best = 0;
 		
-		var your = PlayerPrefs.GetFloat(("Record" + Application.loadedLevel) + PlayerPrefs.GetInt("currentSlot"));
+		var your = PlayerPrefs.GetFloat("Record" + Application.loadedLevel + PlayerPrefs.GetInt("currentSlot"));
 		
 		if(your != 0 && (your < best || best == 0))
 			best = your;
@@ -188,12 +188,12 @@ public class GameOverManager : MonoBehaviour
 		float delay = 0;
 		
 		//FIRST STAR
-		if(PlayerPrefs.GetInt(("Star1"+Application.loadedLevel)+PlayerPrefs.GetInt("currentSlot")) == 1)
+		if(PlayerPrefs.GetInt("Star1"+Application.loadedLevel+PlayerPrefs.GetInt("currentSlot")) == 1)
 		{
-			var star1anim = PlayerPrefs.GetInt((("Star1_animated"+Application.loadedLevel)+PlayerPrefs.GetInt("currentSlot")));
+			var star1anim = PlayerPrefs.GetInt("Star1_animated"+Application.loadedLevel+PlayerPrefs.GetInt("currentSlot"));
 			if(star1anim == 0)
 			{
-				PlayerPrefs.SetInt((("Star1_animated" + Application.loadedLevel)+PlayerPrefs.GetInt("currentSlot")), 1);
+				PlayerPrefs.SetInt("Star1_animated" + Application.loadedLevel+PlayerPrefs.GetInt("currentSlot"), 1);
 				// The first star needs no delay, so it animates at once, not through Invoke.
 				AnimateObj0();
 				delay += 0.5f;
@@ -206,12 +206,12 @@ public class GameOverManager : MonoBehaviour
 		}
 		
 		//SECOND STAR
-		if(PlayerPrefs.GetInt(("Star2"+Application.loadedLevel)+PlayerPrefs.GetInt("currentSlot")) == 1)
+		if(PlayerPrefs.GetInt("Star2"+Application.loadedLevel+PlayerPrefs.GetInt("currentSlot")) == 1)
 		{
-			var star2anim = PlayerPrefs.GetInt((("Star2_animated"+Application.loadedLevel)+PlayerPrefs.GetInt("currentSlot")));
+			var star2anim = PlayerPrefs.GetInt("Star2_animated"+Application.loadedLevel+PlayerPrefs.GetInt("currentSlot"));
 			if(star2anim == 0)
 			{
-				PlayerPrefs.SetInt((("Star2_animated" + Application.loadedLevel)+PlayerPrefs.GetInt("currentSlot")), 1);
+				PlayerPrefs.SetInt("Star2_animated" + Application.loadedLevel+PlayerPrefs.GetInt("currentSlot"), 1);
 				Invoke("AnimateObj1", delay);
 				delay += 0.5f;
 			}
@@ -223,12 +223,12 @@ public class GameOverManager : MonoBehaviour
 		}
 		
 		//THIRD STAR
-		if(PlayerPrefs.GetInt(("Star3"+Application.loadedLevel)+PlayerPrefs.GetInt("currentSlot")) == 1)
+		if(PlayerPrefs.GetInt("Star3"+Application.loadedLevel+PlayerPrefs.GetInt("currentSlot")) == 1)
 		{
-			var star3anim = PlayerPrefs.GetInt((("Star3_animated"+Application.loadedLevel)+PlayerPrefs.GetInt("currentSlot")));
+			var star3anim = PlayerPrefs.GetInt("Star3_animated"+Application.loadedLevel+PlayerPrefs.GetInt("currentSlot"));
 			if(star3anim == 0)
 			{
-				PlayerPrefs.SetInt((("Star3_animated" + Application.loadedLevel)+PlayerPrefs.GetInt("currentSlot")), 1);
+				PlayerPrefs.SetInt("Star3_animated" + Application.loadedLevel+PlayerPrefs.GetInt("currentSlot"), 1);
 				Invoke("AnimateObj2", delay);
 			}
 			else
