@@ -32,9 +32,9 @@ public class Heart : MonoBehaviour
 		iTween.ScaleTo(gameObject, new Hashtable { { "scale", initialSize * 0.9f }, { "time", 1.0f }, { "easetype", "easeInOutQuad" }, { "oncomplete", "ScaleUp" } });
 	}
 	
-	public virtual void Shine (bool @bool)
+	public virtual void Shine (bool show)
 	{
 		foreach(GameObject shine in shines)
-			shine.SetActive(@bool);
+			shine.SetActive(show);
 	}
 }

@@ -45,8 +45,8 @@ public class SmoothFollow2D : MonoBehaviour {
 		
 	}
 
-	public virtual void CanFollow(bool @bool){
-		canFollow = @bool;
+	public virtual void CanFollow(bool follow){
+		canFollow = follow;
 	}
 
 	/// <summary>
