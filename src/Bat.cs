@@ -457,7 +457,7 @@ public class bat : MonoBehaviour {
 					iTween.Stop (orb);
 					col.gameObject.transform.parent = transform;
 					col.gameObject.transform.localPosition = new Vector3 (0, 0.06f, -1);
-					col.gameObject.transform.localScale = new Vector3 (1, 1, 1);
+					col.gameObject.transform.localScale = Vector3.one;
 				}
             }
             else if (col.tag == "book")
