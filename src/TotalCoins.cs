@@ -20,7 +20,7 @@ public class TotalCoins : MonoBehaviour
         dropTxt.text = nDrops.ToString("00")+"/"+maxDrops.ToString("00");
         dropTxt.SetColor(dropTxt.color);
         
-         float screenRatio = (float)Screen.width/(float)Screen.height;
+         float screenRatio = (float)Screen.width/Screen.height;
         
          Vector3 localPos = transform.localPosition;
          // Narrower screens place the counter further left; ratios of 1.9 and above keep the
