@@ -17,25 +17,25 @@ public class BtnPlayMainMenu : MonoBehaviour
 		{
 			// Same aspect ratio bands as the end screen; at 1.9 and above the scene position is
 			// kept.
-			float x = Screen.width*1.0f/Screen.height*1.0f;
-			print("ratio = " + x);
+			float ratio = Screen.width*1.0f/Screen.height*1.0f;
+			print("ratio = " + ratio);
 			Vector3 pos = transform.localPosition;
-			if(x < 1.4f)
+			if(ratio < 1.4f)
 			{
 				pos.x = -3.84f;
 				transform.localPosition = pos;
 			}
-			else if(x < 1.55f)
+			else if(ratio < 1.55f)
 			{
 				pos.x = -4.21f;
 				transform.localPosition = pos;
 			}
-			else if(x < 1.75f)
+			else if(ratio < 1.75f)
 			{
 				pos.x = -4.58f;
 				transform.localPosition = pos;
 			}
-			else if(x < 1.9f)
+			else if(ratio < 1.9f)
 			{
 				pos.x = -5.189747f;
 				transform.localPosition = pos;

@@ -40,9 +40,9 @@ public class GameOverManager : MonoBehaviour
 		
 		// Aspect ratio, e.g. 1920x1080 gives 1.78 and picks the 1.75 to 1.9 layout; below 1.4 the
 		// scene positions are kept unchanged.
-		float x = Screen.width * 1.0f / Screen.height * 1.0f;
-		print("ratio = " + x);
-		if(x >= 1.4f && x < 1.55f)
+		float ratio = Screen.width * 1.0f / Screen.height * 1.0f;
+		print("ratio = " + ratio);
+		if(ratio >= 1.4f && ratio < 1.55f)
 		{
 			SetLocalX(thumb[0].transform, -3.54f);
 			SetLocalX(thumb[1].transform, 3.54f);
@@ -51,7 +51,7 @@ public class GameOverManager : MonoBehaviour
 			SetLocalX(record.transform, -3.613521f);
 			SetLocalX(yourBest.transform, -3.602773f);
 		}
-		else if(x >= 1.55f && x < 1.75f)
+		else if(ratio >= 1.55f && ratio < 1.75f)
 		{
 			SetLocalX(thumb[0].transform, -4.09f);
 			SetLocalX(thumb[1].transform, 4.09f);
@@ -60,7 +60,7 @@ public class GameOverManager : MonoBehaviour
 			SetLocalX(record.transform, -4.143223f);
 			SetLocalX(yourBest.transform, -4.132475f);
 		}
-		else if(x >= 1.75f && x < 1.9f)
+		else if(ratio >= 1.75f && ratio < 1.9f)
 		{
 			SetLocalX(thumb[0].transform, -4.49f);
 			SetLocalX(thumb[1].transform, 4.49f);
@@ -69,7 +69,7 @@ public class GameOverManager : MonoBehaviour
 			SetLocalX(record.transform, -4.461034f);
 			SetLocalX(yourBest.transform, -4.450285f);
 		}
-		else if(x >= 1.9f)
+		else if(ratio >= 1.9f)
 		{
 			SetLocalX(thumb[0].transform, -5.083027f);
 			SetLocalX(thumb[1].transform, 5.083027f);
@@ -319,9 +319,9 @@ public class GameOverManager : MonoBehaviour
 	/// </summary>
 	public virtual string PrintRecord (float f)
 	{
-		var t1 = Mathf.Floor(f);
-		var t2 = (f - Mathf.Floor(f));
-		return t1.ToString("00") + ":" + (t2*1000).ToString("000");
+		var seconds = Mathf.Floor(f);
+		var fraction = f - Mathf.Floor(f);
+		return seconds.ToString("00") + ":" + (fraction*1000).ToString("000");
 	}
 	
 	public virtual void Update ()
